@@ -84,6 +84,16 @@ namespace AutoUpdater
 
         void Completed(object sender, AsyncCompletedEventArgs e)
         {
+            ((WebClient)sender).Dispose();
+            if (e.Error != null || e.Cancelled)
+            {
+                lblInfo.Text = "Download failed!";
+                AddProgress("Download failed.");
+                DebugLog("[UPDATER-ERROR] Could not download update file. Error: " + e.Error);
+                cmdClose.Enabled = true;
+                return;
+            }
+
             lblInfo.Text = "Download completed! Updating files...";
             AddProgress("Download complete.");
 
@@ -104,10 +114,10 @@ namespace AutoUpdater
 
             tempfolder = tempfolder + "\\files" + randomNumber.ToString();
 
-            exists = System.IO.Directory.Exists(updatesfolder);
+            exists = System.IO.Directory.Exists(tempfolder);
 
             if (!exists)
-                System.IO.Directory.CreateDirectory(updatesfolder);
+                System.IO.Directory.CreateDirectory(tempfolder);
 			
 			AddProgress("Extracting to temp folder...");
             zip.ExtractAll(tempfolder);
@@ -119,21 +129,22 @@ namespace AutoUpdater
             try
             {
                 
-                Process[] procs = Process.GetProcessesByName("LanravelBot");
+                Process[] procs = Process.GetProcessesByName(Program.BotType);
                 if (procs.Count() > 0)
                 {
-                    AddProgress("LanravelBot process appears to be running, attempting to close...");
+                    AddProgress(Program.BotType + " process appears to be running, attempting to close...");
                     //process exists
                     for (int i = 0; i < procs.Count(); i++)
                     {
                         try
                         {
                             procs[i].Kill();
+                            procs[i].WaitForExit();
                         }
                         catch (Exception ex)
                         {
-                            AddProgress("Could not end LanravelBot process.");
-                            DebugLog("[UPDATER-ERROR] Failed to end LanravelBot process. Error: " + ex.ToString());
+                            AddProgress("Could not end " + Program.BotType + " process.");
+                            DebugLog("[UPDATER-ERROR] Failed to end " + Program.BotType + " process. Error: " + ex.ToString());
 
                         }
                     }
@@ -141,8 +152,8 @@ namespace AutoUpdater
             }
             catch (Exception ex)
             {
-                AddProgress("Could not end LanravelBot process.");
-                DebugLog("[UPDATER-ERROR] Failed to end LanravelBot process. Error: " + ex.ToString());               
+                AddProgress("Could not end " + Program.BotType + " process.");
+                DebugLog("[UPDATER-ERROR] Failed to end " + Program.BotType + " process. Error: " + ex.ToString());               
             }
 
                 Application.DoEvents();
@@ -209,6 +220,7 @@ namespace AutoUpdater
                     {
                         AddProgress("Deleting temp folder...");
                         Directory.Delete(updatesfolder);
+                        Directory.Delete(tempfolder);
                     }
                     catch (Exception ex)
                     {

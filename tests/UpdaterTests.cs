@@ -31,7 +31,7 @@ namespace AutoUpdater.Tests
             return done();
         }
 
-        // Serves a zip holding the given files on 127.0.0.1, runs the updater's form in dir until it ends.
+        // Serves a zip holding the given files (or, given none, a 404) on 127.0.0.1, runs the updater's form in dir until it ends.
         static frmAutoUpdater RunUpdate(string dir, params string[] nameAndText)
         {
             var zipBytes = new MemoryStream();
@@ -52,7 +52,10 @@ namespace AutoUpdater.Tests
             http.BeginGetContext(r =>
             {
                 var ctx = http.EndGetContext(r);
-                ctx.Response.OutputStream.Write(zipBytes.ToArray(), 0, (int)zipBytes.Length);
+                if (nameAndText.Length == 0)
+                    ctx.Response.StatusCode = 404;
+                else
+                    ctx.Response.OutputStream.Write(zipBytes.ToArray(), 0, (int)zipBytes.Length);
                 ctx.Response.Close();
             }, null);
 
@@ -61,7 +64,7 @@ namespace AutoUpdater.Tests
             Program.Filename = "update.zip";
             var form = new frmAutoUpdater();
             form.Show();
-            Assert.True(WaitFor(() => form.Controls["lblInfo"].Text == "Finished."), form.Controls["txtProgress"].Text);
+            Assert.True(WaitFor(() => form.Controls["cmdClose"].Enabled), form.Controls["txtProgress"].Text);
             http.Close();
             return form;
         }
@@ -83,13 +86,31 @@ namespace AutoUpdater.Tests
         {
             string dir = NewInstallFolder();
             File.WriteAllText(Path.Combine(dir, "bot.dll"), "old");
+            string bot = Path.Combine(dir, Program.BotType);
+            File.Copy("/bin/sleep", bot);
+            var running = Process.Start(bot, "60");
 
             using (var form = RunUpdate(dir, "bot.dll", "new", "extra.txt", "added"))
             {
+                Assert.Equal("Finished.", form.Controls["lblInfo"].Text);
+                Assert.True(running.WaitForExit(5000));
                 Assert.Equal("new", File.ReadAllText(Path.Combine(dir, "bot.dll")));
                 Assert.Equal("added", File.ReadAllText(Path.Combine(dir, "extra.txt")));
                 Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(dir, "updates")));
-                Assert.True(form.Controls["cmdClose"].Enabled);
+            }
+        }
+
+        [Fact]
+        public void FailedDownloadLeavesFilesAndSaysSo()
+        {
+            string dir = NewInstallFolder();
+            File.WriteAllText(Path.Combine(dir, "bot.dll"), "old");
+
+            using (var form = RunUpdate(dir))
+            {
+                Assert.Equal("Download failed!", form.Controls["lblInfo"].Text);
+                Assert.Equal("old", File.ReadAllText(Path.Combine(dir, "bot.dll")));
+                Assert.Contains("Could not download update file", File.ReadAllText(Path.Combine(dir, "Data", "Logs", "update_log.txt")));
             }
         }
 
