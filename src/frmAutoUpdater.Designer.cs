@@ -100,7 +100,7 @@ namespace AutoUpdater
             this.Controls.Add(this.lblInfo);
             this.Name = "frmAutoUpdater";
             this.Text = "LanravelChat Auto-Updater";
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.Load += new System.EventHandler(this.frmAutoUpdater_Load);
             this.ResumeLayout(false);
 
         }

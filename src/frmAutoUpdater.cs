@@ -26,7 +26,7 @@ namespace AutoUpdater
 
         
 
-        private void Form1_Load(object sender, EventArgs e)
+        private void frmAutoUpdater_Load(object sender, EventArgs e)
         {
 
             if (Program.DownloadPath == "" || Program.Filename == "")
