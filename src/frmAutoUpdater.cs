@@ -245,7 +245,7 @@ namespace AutoUpdater
             //add to log
             try
             {
-                int filesSent = 2;
+                int logNumber = 2;
                 string FilePath = LogsFolder + "/update_log.txt";
                 string renameFile;
 
@@ -266,9 +266,9 @@ namespace AutoUpdater
                     }
                     else if (thisFile.Length >= 500000)
                     {
-                        while (File.Exists(renameFile = LogsFolder + "/update_log(" + filesSent + ").txt"))
+                        while (File.Exists(renameFile = LogsFolder + "/update_log(" + logNumber + ").txt"))
                         {
-                            filesSent++;
+                            logNumber++;
                         }
 
                         thisFile.MoveTo(renameFile);
