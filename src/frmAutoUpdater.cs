@@ -101,22 +101,17 @@ namespace AutoUpdater
 
             ZipFile zip = new ZipFile(updatesfolder + "/" + Program.Filename);
 
-            bool exists;
             Random rng = new Random();
             int randomNumber = rng.Next(10000, 999999);
 
             string tempfolder = Directory.GetCurrentDirectory() + "\\temp";
 
-            exists = System.IO.Directory.Exists(tempfolder);
-
-            if (!exists)
+            if (!(System.IO.Directory.Exists(tempfolder)))
                 System.IO.Directory.CreateDirectory(tempfolder);
 
             tempfolder = tempfolder + "\\files" + randomNumber.ToString();
 
-            exists = System.IO.Directory.Exists(tempfolder);
-
-            if (!exists)
+            if (!(System.IO.Directory.Exists(tempfolder)))
                 System.IO.Directory.CreateDirectory(tempfolder);
 			
 			AddProgress("Extracting to temp folder...");
